@@ -11,7 +11,7 @@ namespace Intel.IXMEBEX.EventLogCollection
         /// </summary>
         public static string ToJson(this IDictionarizable source)
         {
-            s_Serializer = s_Serializer ?? new JavaScriptSerializer();
+            s_Serializer = s_Serializer ?? new JavaScriptSerializer { MaxJsonLength = int.MaxValue };
             return s_Serializer.Serialize(source.ToDictionary());
         }
     }

@@ -39,5 +39,29 @@ namespace Intel.IXMEBEX.EventLogCollection.Tests
                 Assert.DoesNotContain("early", json);
             }
         }
+
+        [Fact]
+        public void Execute_WritesAReportLongerThanTheSerializerDefaultLimit()
+        {
+            using (var logs = new TestLogs())
+            {
+                var events = new string[1000];
+                for (var i = 0; i < events.Length; i++)
+                {
+                    events[i] = TestLogs.Event(4625, "2026-01-01T10:30:00Z", new string('u', 2200), "status 0x1");
+                }
+                logs.Write("Application", events);
+                PolicyManager.Instance.Policy = new PolicyContent
+                {
+                    EventLogCollection = new List<EventInfo> { TestLogs.Query("logons", "*", "Application") },
+                };
+                var upload = Directory.CreateDirectory(Path.Combine(logs.Folder, "upload")).FullName;
+
+                new EventLogCollectionAnalyzerTask(new List<string>()).Execute(logs.Options(TestLogs.WindowStart));
+                var report = Directory.GetFiles(upload, "*.json");
+                Assert.Single(report);
+                Assert.True(new FileInfo(report[0]).Length > 2200 * 1000);
+            }
+        }
     }
 }
