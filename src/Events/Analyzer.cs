@@ -173,7 +173,7 @@ namespace Intel.IXMEBEX.EventLogCollection.Events
                         // DTDs are ignored and no resolver is set, so no external entities are
                         // fetched.
                         var xtr = new XmlTextReader(reader) { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
-                        var doc = XDocument.Load((XmlReader)xtr);
+                        var doc = XDocument.Load(xtr);
                         // The Cast throws if the XPath selects attributes or text instead of
                         // elements.
                         var fields = ((System.Collections.IEnumerable)doc.XPathEvaluate(output.XPath)).Cast<XElement>().ToList();
@@ -217,7 +217,7 @@ namespace Intel.IXMEBEX.EventLogCollection.Events
                     throw new FormatException(string.Format("Failed to parse key {0} of type {1} using value '{2}': {3}",
                         output.Key, output.DataType, value, fex.Message));
                 }
-                catch (global::System.Xml.XPath.XPathException xex)
+                catch (XPathException xex)
                 {
                     throw new IOException(string.Format("Bad query '{1}' used to find key {0}: {2}", output.Key, output.XPath, xex.Message));
                 }
