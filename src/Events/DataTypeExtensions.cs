@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Intel.IXMEBEX.Common.EventLogCollection;
 
 namespace Intel.IXMEBEX.EventLogCollection.Events
 {
@@ -11,19 +12,19 @@ namespace Intel.IXMEBEX.EventLogCollection.Events
         /// Parsing uses the current culture, except hex. A DataType with no entry here makes Parse
         /// throw KeyNotFoundException.
         /// </summary>
-        private static readonly Dictionary<Intel.IXMEBEX.Common.EventLogCollection.DataType, Parser> Parsers =
-            new Dictionary<Common.EventLogCollection.DataType, Parser>
+        private static readonly Dictionary<DataType, Parser> Parsers =
+            new Dictionary<DataType, Parser>
             {
-                {Common.EventLogCollection.DataType.String, s => s},
-                {Common.EventLogCollection.DataType.Integer, s => long.Parse(s)},
-                {Common.EventLogCollection.DataType.HexInteger, s => Convert.ToInt64(s,16)},
-                {Common.EventLogCollection.DataType.Double, s => double.Parse(s)},
-                {Common.EventLogCollection.DataType.Boolean, s => bool.Parse(s)},
-                {Common.EventLogCollection.DataType.Date, s => DateTime.Parse(s).ToUniversalTime()},
+                {DataType.String, s => s},
+                {DataType.Integer, s => long.Parse(s)},
+                {DataType.HexInteger, s => Convert.ToInt64(s,16)},
+                {DataType.Double, s => double.Parse(s)},
+                {DataType.Boolean, s => bool.Parse(s)},
+                {DataType.Date, s => DateTime.Parse(s).ToUniversalTime()},
             };
 
 
-        public static object Parse(this Common.EventLogCollection.DataType dataType, string source)
+        public static object Parse(this DataType dataType, string source)
         {
             return Parsers[dataType].Invoke(source);
         }
